@@ -913,10 +913,10 @@ namespace WindowsApplication1
                 {
                     StatusLabel.Text =
                         "客户端请求下载 " + HttpUtility.UrlDecode(context.Request.RawUrl);
-                    download(context, HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace("/", "\\")));
+                    download(context, HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar)));
                     continue;
                 }
-                page = HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace("/", "\\"));
+                page = HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar));
                 page = Files_Dirs_Name(page);
                 if (Operators.CompareString(ExtensionIS(page), "zssp", false) == 0)
                 {
@@ -1114,7 +1114,7 @@ namespace WindowsApplication1
 
         private string Files_Dirs_Name(string Path)
         {
-            int num = Strings.InStrRev(Path, "\\", -1, CompareMethod.Binary);
+            int num = Strings.InStrRev(Path, System.IO.Path.DirectorySeparatorChar.ToString(), -1, CompareMethod.Binary);
             string result;
             if (num != 0)
             {
@@ -1232,7 +1232,7 @@ namespace WindowsApplication1
             }
             else
             {
-                if (Operators.CompareString(Strings.Mid(TextBox1.Text, TextBox1.Text.Length, 1), "\\", false) == 0)
+                if (Operators.CompareString(Strings.Mid(TextBox1.Text, TextBox1.Text.Length, 1), Path.DirectorySeparatorChar.ToString(), false) == 0)
                 {
                     TextBox1.Text = Strings.Mid(TextBox1.Text, 1, checked(TextBox1.Text.Length - 1));
                 }
@@ -1278,7 +1278,7 @@ namespace WindowsApplication1
             bool result;
             if (Operators.CompareString(ExtensionIS(url), "", false) == 0)
             {
-                subdirs = url.Replace("/", "\\");
+                subdirs = url.Replace('/', Path.DirectorySeparatorChar);
                 result = true;
             }
             else
