@@ -1,9 +1,13 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Windows.Forms;
-using WindowsApplication1;
 using WindowsApplication1.My;
+using WindowsApplication1.My.Resources;
 using Xunit;
 
 namespace WindowsApplication1.Tests
@@ -11,6 +15,7 @@ namespace WindowsApplication1.Tests
     public class Form1Tests : IDisposable
     {
         private readonly string share = Path.Combine(Path.GetTempPath(), "share-" + Guid.NewGuid().ToString("N"));
+        private readonly int freePort = FreePort();
         private Form1 form;
 
         //保存分享文件夹后，像 Main 一样创建并显示窗口。
@@ -23,6 +28,58 @@ namespace WindowsApplication1.Tests
             form.Show();
             Application.DoEvents();
             return form;
+        }
+
+        //在空闲端口上开始分享，等到端口可连接。
+        private void Share()
+        {
+            Start();
+            form.port.Text = freePort.ToString();
+            form.Button1.PerformClick();
+            WaitFor(() => Connects(freePort));
+        }
+
+        private string Url(string path)
+        {
+            return "http://127.0.0.1:" + freePort + path;
+        }
+
+        private static WebClient Client()
+        {
+            return new WebClient { Proxy = null, Encoding = Encoding.UTF8 };
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static bool Connects(int port)
+        {
+            try
+            {
+                new TcpClient("127.0.0.1", port).Close();
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.ElapsedMilliseconds < 10000)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.True(condition());
         }
 
         public void Dispose()
@@ -41,6 +98,85 @@ namespace WindowsApplication1.Tests
             Assert.All(form.IPList.Items.Cast<string>(), a => Assert.Matches(@"^http://.+:10000$", a));
             Assert.Equal(share, form.TextBox1.Text);
             Assert.StartsWith("欢迎！", form.StatusLabel.Text);
+        }
+
+        [Fact]
+        public void SharingListsRootAndSubfolder()
+        {
+            Directory.CreateDirectory(Path.Combine(share, "子目录"));
+            File.WriteAllBytes(Path.Combine(share, "数据.bin"), new byte[2048]);
+            File.WriteAllText(Path.Combine(share, "子目录", "b.txt"), "b");
+            Share();
+            Assert.Equal("停止分享", form.Button1.Text);
+            Assert.False(form.port.Enabled);
+            string root = Client().DownloadString(Url("/"));
+            Assert.StartsWith(Resources.html_hend_and_body, root);
+            Assert.Contains(Resources.文件夹首部 + "/子目录" + Resources.文件夹中部 + "子目录" + Resources.文件夹尾部, root);
+            Assert.Contains("/数据.bin" + Resources.文件html后跟文件名称 + "数据.bin" + Resources.文件html后跟文件扩展名 + "bin" +
+                Resources.文件html后跟文件大小 + "2KB" + Resources.文件html尾部, root);
+            string sub = Client().DownloadString(Url("/" + Uri.EscapeDataString("子目录")));
+            Assert.Contains("/子目录/b.txt" + Resources.文件html后跟文件名称 + "b.txt", sub);
+            Assert.DoesNotContain("数据.bin", sub);
+        }
+
+        [Fact]
+        public void SharingDownloadsFileAndImages()
+        {
+            var bytes = new byte[30000];
+            new Random(1).NextBytes(bytes);
+            Directory.CreateDirectory(Path.Combine(share, "sub"));
+            File.WriteAllBytes(Path.Combine(share, "sub", "a b.dat"), bytes);
+            Share();
+            var client = Client();
+            Assert.Equal(bytes, client.DownloadData(Url("/sub/a%20b.dat")));
+            Assert.Equal("attachment; filename=a+b.dat", client.ResponseHeaders["Content-Disposition"]);
+            Assert.Equal(Resources.dir, client.DownloadData(Url("/sub/dir.zssp")));
+            Assert.Equal(Resources.file, client.DownloadData(Url("/file.zssp")));
+            Assert.Equal(Resources.sharefile, client.DownloadData(Url("/sharefile.zssp")));
+        }
+
+        [Fact]
+        public void SharingAnswersErrorPages()
+        {
+            Share();
+            Assert.Equal(Resources.errordownload, Client().DownloadString(Url("/missing.txt")));
+            Assert.Equal(Resources.errorhtml, Client().DownloadString(Url("/nosuchfolder")));
+        }
+
+        [Fact]
+        public void StartFailsWithoutFolderOrWhenPortIsTaken()
+        {
+            Start();
+            MySettingsProperty.Settings.Path = Path.Combine(share, "gone");
+            form.Button1.PerformClick();
+            Assert.StartsWith("启动失败", form.StatusLabel.Text);
+            Assert.Equal("开始分享", form.Button1.Text);
+
+            MySettingsProperty.Settings.Path = share;
+            var taken = new TcpListener(IPAddress.Any, freePort);
+            taken.Start();
+            try
+            {
+                form.port.Text = freePort.ToString();
+                form.Button1.PerformClick();
+                WaitFor(() => form.Button1.Text == "开始分享");
+                Assert.StartsWith("端口错误或被占用", form.StatusLabel.Text);
+                Assert.True(form.port.Enabled);
+            }
+            finally
+            {
+                taken.Stop();
+            }
+        }
+
+        [Fact]
+        public void StopFreesThePort()
+        {
+            Share();
+            form.Button1.PerformClick();
+            Assert.Equal("开始分享", form.Button1.Text);
+            Assert.True(form.port.Enabled);
+            WaitFor(() => !Connects(freePort));
         }
     }
 }
