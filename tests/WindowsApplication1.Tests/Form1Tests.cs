@@ -71,15 +71,46 @@ namespace WindowsApplication1.Tests
             }
         }
 
-        private static void WaitFor(Func<bool> condition)
+        //Form1 的工作线程直接改状态栏；Mono 下此时处理窗口消息会与之争用 libgdiplus，所以只在需要时 pump。
+        private static void WaitFor(Func<bool> condition, bool pump = false)
         {
             var watch = Stopwatch.StartNew();
             while (!condition() && watch.ElapsedMilliseconds < 10000)
             {
-                Application.DoEvents();
+                if (pump)
+                {
+                    Application.DoEvents();
+                }
                 System.Threading.Thread.Sleep(20);
             }
             Assert.True(condition());
+        }
+
+        //让替身更新服务器（或无人监听的端口）作代理，检查更新，返回消息框的按钮数并按最后一个按钮关闭它。
+        private int CheckForUpdate(string latest)
+        {
+            int proxyPort = FreePort();
+            var server = latest == null ? null : Process.Start(new ProcessStartInfo("python3",
+                "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "update-server.py") + "\" " + latest + " " + proxyPort) { UseShellExecute = false });
+            try
+            {
+                if (server != null)
+                {
+                    WaitFor(() => Connects(proxyPort));
+                }
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + proxyPort);
+                form.检查更新ToolStripMenuItem.PerformClick();
+                Form box = null;
+                WaitFor(() => Application.OpenForms.Count > 1 && (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "检查更新")) != null);
+                var buttons = box.Controls.OfType<Button>().ToList();
+                box.Invoke(new Action(buttons.Last().PerformClick));
+                WaitFor(() => form.StatusLabel.Text != "正在检查更新...");
+                return buttons.Count;
+            }
+            finally
+            {
+                server?.Kill();
+            }
         }
 
         public void Dispose()
@@ -159,8 +190,8 @@ namespace WindowsApplication1.Tests
             {
                 form.port.Text = freePort.ToString();
                 form.Button1.PerformClick();
-                WaitFor(() => form.Button1.Text == "开始分享");
-                Assert.StartsWith("端口错误或被占用", form.StatusLabel.Text);
+                WaitFor(() => form.StatusLabel.Text.StartsWith("端口错误或被占用"));
+                WaitFor(() => form.Button1.Text == "开始分享", true);
                 Assert.True(form.port.Enabled);
             }
             finally
@@ -177,6 +208,73 @@ namespace WindowsApplication1.Tests
             Assert.Equal("开始分享", form.Button1.Text);
             Assert.True(form.port.Enabled);
             WaitFor(() => !Connects(freePort));
+        }
+
+        [Fact]
+        public void ApplyFolderChecksItDropsTrailingSeparatorAndSaves()
+        {
+            Start();
+            form.TextBox1.Text = Path.Combine(share, "gone");
+            form.Button4.PerformClick();
+            Assert.StartsWith("指定目录不存在", form.StatusLabel.Text);
+            Assert.Equal(share, MySettingsProperty.Settings.Path);
+
+            string folder = Directory.CreateDirectory(Path.Combine(share, "新文件夹")).FullName;
+            form.TextBox1.Text = folder + Path.DirectorySeparatorChar;
+            form.Button4.PerformClick();
+            Assert.Equal("成功应用指定文件夹！", form.StatusLabel.Text);
+            Assert.Equal(folder, form.TextBox1.Text);
+            MySettingsProperty.Settings.Reload();
+            Assert.Equal(folder, MySettingsProperty.Settings.Path);
+        }
+
+        [Fact]
+        public void OpenFolderReportsMissingFolder()
+        {
+            Start();
+            MySettingsProperty.Settings.Path = Path.Combine(share, "gone");
+            form.Button3.PerformClick();
+            Assert.StartsWith("无法打开或目录不存在", form.StatusLabel.Text);
+        }
+
+        [Fact]
+        public void PortChangeRebuildsAddresses()
+        {
+            Start();
+            form.port.Text = "8080";
+            Assert.Equal("更改端口号为： 8080", form.StatusLabel.Text);
+            Assert.NotEmpty(form.IPList.Items);
+            Assert.All(form.IPList.Items.Cast<string>(), a => Assert.Matches(@"^http://.+:8080$", a));
+        }
+
+        [Fact]
+        public void AddressMenuCopiesAndRefreshes()
+        {
+            Start();
+            form.IPList.SelectedIndex = 0;
+            Assert.True(form.IPListMenu.Visible);
+            form.复制ToolStripMenuItem.PerformClick();
+            Assert.Equal("地址已复制至剪贴板，使用Ctrl+V粘贴。", form.StatusLabel.Text);
+            Assert.Equal((string)form.IPList.Items[0], Clipboard.GetText());
+
+            form.刷新地址ToolStripMenuItem.PerformClick();
+            Assert.Equal("已重新生成分享地址！", form.StatusLabel.Text);
+            Assert.Null(form.IPList.SelectedItem);
+            Assert.NotEmpty(form.IPList.Items);
+        }
+
+        [Fact]
+        public void UpdateCheckAgainstStandInServer()
+        {
+            Start();
+            Assert.Equal(1, CheckForUpdate("1.0"));
+            Assert.Equal("更新检查完成！", form.StatusLabel.Text);
+            Assert.Equal(2, CheckForUpdate("1.1"));
+            Assert.Equal("更新检查完成！", form.StatusLabel.Text);
+            Assert.Equal(1, CheckForUpdate("1.0.1"));
+            Assert.Equal("更新检查失败！", form.StatusLabel.Text);
+            Assert.Equal(1, CheckForUpdate(null));
+            Assert.Equal("更新检查失败！", form.StatusLabel.Text);
         }
     }
 }
