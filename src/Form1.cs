@@ -819,8 +819,8 @@ namespace WindowsApplication1
                     this.listener = new HttpListener();
                     this.listener.Prefixes.Add("http://*:" + port.Text + "/");
                     this.Tr = new Thread(httplisten);
-                    this.Tr.Start();
                     StatusLabel.Text = "开启资源分享！";
+                    this.Tr.Start();
                 }
             }
             else

@@ -79,7 +79,14 @@ namespace Microsoft.VisualBasic.CompilerServices
             string[] ArgumentNames, Type[] TypeArguments, bool[] CopyBack, bool IgnoreReturn)
         {
             var flags = BindingFlags.InvokeMethod | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.IgnoreCase;
-            return (Type ?? Instance.GetType()).InvokeMember(MemberName, flags, null, Instance, Arguments);
+            try
+            {
+                return (Type ?? Instance.GetType()).InvokeMember(MemberName, flags, null, Instance, Arguments);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
         }
     }
 }

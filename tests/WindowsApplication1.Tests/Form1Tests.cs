@@ -71,7 +71,8 @@ namespace WindowsApplication1.Tests
             }
         }
 
-        //Form1 的工作线程直接改状态栏；Mono 下此时处理窗口消息会与之争用 libgdiplus，所以只在需要时 pump。
+        //Form1 的工作线程直接改状态栏；Mono 下同时在本线程处理窗口消息会与之争用 libgdiplus：
+        //所以只在需要时 pump，条件成立后再等工作线程做完手头的界面调用。
         private static void WaitFor(Func<bool> condition, bool pump = false)
         {
             var watch = Stopwatch.StartNew();
@@ -84,6 +85,7 @@ namespace WindowsApplication1.Tests
                 System.Threading.Thread.Sleep(20);
             }
             Assert.True(condition());
+            System.Threading.Thread.Sleep(100);
         }
 
         //让替身更新服务器（或无人监听的端口）作代理，检查更新，返回消息框的按钮数并按最后一个按钮关闭它。
