@@ -203,12 +203,17 @@ namespace WindowsApplication1.Tests
         }
 
         [Fact]
-        public void StopFreesThePort()
+        public void StopAndCloseFreeThePort()
         {
             Share();
             form.Button1.PerformClick();
             Assert.Equal("开始分享", form.Button1.Text);
             Assert.True(form.port.Enabled);
+            WaitFor(() => !Connects(freePort));
+
+            form.Button1.PerformClick();
+            WaitFor(() => Connects(freePort));
+            form.Close();
             WaitFor(() => !Connects(freePort));
         }
 
