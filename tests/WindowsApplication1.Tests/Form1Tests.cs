@@ -19,7 +19,7 @@ namespace WindowsApplication1.Tests
         private Form1 form;
 
         //保存分享文件夹后，像 Main 一样创建并显示窗口。
-        private Form1 Start()
+        private void Start()
         {
             Directory.CreateDirectory(share);
             MySettingsProperty.Settings.Path = share;
@@ -27,7 +27,6 @@ namespace WindowsApplication1.Tests
             form = new Form1();
             form.Show();
             Application.DoEvents();
-            return form;
         }
 
         //在空闲端口上开始分享，等到端口可连接。
