@@ -817,7 +817,19 @@ namespace WindowsApplication1
                     Button1.Text = "停止分享";
                     port.Enabled = false;
                     this.listener = new HttpListener();
-                    this.listener.Prefixes.Add("http://*:" + port.Text + "/");
+                    try
+                    {
+                        this.listener.Prefixes.Add("http://*:" + port.Text + "/");
+                    }
+                    catch (Exception ex)
+                    {
+                        ProjectData.SetProjectError(ex);
+                        Exception ex2 = ex;
+                        StatusLabel.Text = "端口错误或被占用，无法启动分享！";
+                        ThreadProcSafe();
+                        ProjectData.ClearProjectError();
+                        return;
+                    }
                     this.Tr = new Thread(httplisten);
                     StatusLabel.Text = "开启资源分享！";
                     this.Tr.Start();
@@ -854,19 +866,19 @@ namespace WindowsApplication1
                 {
                     ProjectData.SetProjectError(ex);
                     Exception ex2 = ex;
-                    StatusLabel.Text = "端口错误或被占用，无法启动分享！";
+                    SetStatus("端口错误或被占用，无法启动分享！");
                     ThreadProcSafe();
                     Tr.Abort();
                     ProjectData.ClearProjectError();
                 }
                 HttpListenerContext context = this.listener.GetContext();
                 subdirs = "";
-                if (Operators.CompareString(context.Request.RawUrl, "/", false) == 0 | ISsubdirs(HttpUtility.UrlDecode(context.Request.RawUrl)))
+                if (Operators.CompareString(context.Request.RawUrl, "/", false) == 0 | ISsubdirs(Uri.UnescapeDataString(context.Request.RawUrl)))
                 {
-                    StatusLabel.Text = "客户端请求访问 " + HttpUtility.UrlDecode(context.Request.RawUrl);
+                    SetStatus("客户端请求访问 " + Uri.UnescapeDataString(context.Request.RawUrl));
                     try
                     {
-                        files = Directory.GetFiles(My.MySettingsProperty.Settings.Path + subdirs);
+                        files = Directory.GetFiles(My.MySettingsProperty.Settings.Path + KeepInShare(subdirs));
                         Subdirectory = Directory.GetDirectories(My.MySettingsProperty.Settings.Path + subdirs);
                         if (Subdirectory.Length != 0L)
                         {
@@ -906,14 +918,14 @@ namespace WindowsApplication1
                 }
                 if (Operators.CompareString(context.Request.RawUrl, "/favicon.ico", false) == 0)
                 {
+                    context.Response.Close();
                     continue;
                 }
                 if (!(Operators.CompareString(ExtensionIS(context.Request.RawUrl), "zssp", false) == 0) &
                     !(Operators.CompareString(ExtensionIS(context.Request.RawUrl), "", false) == 0))
                 {
-                    StatusLabel.Text =
-                        "客户端请求下载 " + HttpUtility.UrlDecode(context.Request.RawUrl);
-                    download(context, HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar)));
+                    SetStatus("客户端请求下载 " + Uri.UnescapeDataString(context.Request.RawUrl));
+                    download(context, context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar));
                     continue;
                 }
                 page = HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar));
@@ -921,6 +933,10 @@ namespace WindowsApplication1
                 if (Operators.CompareString(ExtensionIS(page), "zssp", false) == 0)
                 {
                     ImgLoad(context, page);
+                }
+                else
+                {
+                    context.Response.Close();
                 }
             }
         }
@@ -944,6 +960,30 @@ namespace WindowsApplication1
             }
         }
 
+        private void SetStatus(string text)
+        {
+            if (StatusStrip1.InvokeRequired)
+            {
+                var d = new SetTextCallback(SetStatus);
+                BeginInvoke(d, new object[] { text });
+            }
+            else
+            {
+                StatusLabel.Text = text;
+            }
+        }
+
+        private string KeepInShare(string path)
+        {
+            string folder = Path.GetFullPath(My.MySettingsProperty.Settings.Path + Path.DirectorySeparatorChar);
+            if (!Path.GetFullPath(My.MySettingsProperty.Settings.Path + path).StartsWith(folder, StringComparison.Ordinal))
+            {
+                throw new UnauthorizedAccessException();
+            }
+
+            return path;
+        }
+
         private void download(HttpListenerContext ctx, string path)
         {
             ctx.Response.AddHeader("Content-Disposition",
@@ -951,7 +991,7 @@ namespace WindowsApplication1
             FileStream fileStream;
             try
             {
-                fileStream = new FileStream(My.MySettingsProperty.Settings.Path + path, FileMode.Open);
+                fileStream = new FileStream(My.MySettingsProperty.Settings.Path + KeepInShare(path), FileMode.Open, FileAccess.Read);
             }
             catch (Exception ex)
             {
@@ -983,6 +1023,7 @@ namespace WindowsApplication1
                 {
                     ProjectData.SetProjectError(ex3);
                     Exception ex4 = ex3;
+                    binaryReader.Close();
                     ProjectData.ClearProjectError();
                     return;
                 }
@@ -1000,6 +1041,7 @@ namespace WindowsApplication1
                 {
                     ProjectData.SetProjectError(ex5);
                     Exception ex6 = ex5;
+                    binaryReader.Close();
                     ProjectData.ClearProjectError();
                     return;
                 }
@@ -1092,8 +1134,17 @@ namespace WindowsApplication1
             }
 
             Stream responseStream = responls.OutputStream;
-            responseStream.Write(bytes, 0, bytes.Length);
-            responseStream.Close();
+            try
+            {
+                responseStream.Write(bytes, 0, bytes.Length);
+                responseStream.Close();
+            }
+            catch (Exception ex3)
+            {
+                ProjectData.SetProjectError(ex3);
+                Exception ex4 = ex3;
+                ProjectData.ClearProjectError();
+            }
         }
 
         private string ExtensionIS(string rawurl)
@@ -1321,7 +1372,7 @@ namespace WindowsApplication1
                 ProjectData.SetProjectError(ex);
                 Exception ex2 = ex;
                 Interaction.MsgBox("无法连接服务器！", MsgBoxStyle.OkOnly, "检查更新");
-                StatusLabel.Text = "更新检查失败！";
+                SetStatus("更新检查失败！");
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -1331,7 +1382,7 @@ namespace WindowsApplication1
                 if (Operators.CompareString(str, version, false) == 0)
                 {
                     Interaction.MsgBox("已是最新版本！", MsgBoxStyle.OkOnly, "检查更新");
-                    StatusLabel.Text = "更新检查完成！";
+                    SetStatus("更新检查完成！");
                 }
                 else
                 {
@@ -1341,13 +1392,13 @@ namespace WindowsApplication1
                         Process.Start("http://share.raldevik.example/");
                     }
 
-                    StatusLabel.Text = "更新检查完成！";
+                    SetStatus("更新检查完成！");
                 }
             }
             else
             {
                 Interaction.MsgBox("无法连接服务器！", MsgBoxStyle.OkOnly, "检查更新");
-                StatusLabel.Text = "更新检查失败！";
+                SetStatus("更新检查失败！");
             }
         }
 

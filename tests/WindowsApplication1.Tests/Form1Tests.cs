@@ -29,9 +29,10 @@ namespace WindowsApplication1.Tests
             Application.DoEvents();
         }
 
-        //在空闲端口上开始分享，等到端口可连接。
+        //在空闲端口上开始分享，等到端口可连接；工作线程碰窗口就抛出异常，如在调试器下。
         private void Share()
         {
+            Control.CheckForIllegalCrossThreadCalls = true;
             Start();
             form.port.Text = freePort.ToString();
             form.Button1.PerformClick();
@@ -70,21 +71,16 @@ namespace WindowsApplication1.Tests
             }
         }
 
-        //Form1 的工作线程直接改状态栏；Mono 下同时在本线程处理窗口消息会与之争用 libgdiplus：
-        //所以只在需要时 pump，条件成立后再等工作线程做完手头的界面调用。
-        private static void WaitFor(Func<bool> condition, bool pump = false)
+        //工作线程把状态栏的改动交给窗口线程，所以等待时处理窗口消息。
+        private static void WaitFor(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
             while (!condition() && watch.ElapsedMilliseconds < 10000)
             {
-                if (pump)
-                {
-                    Application.DoEvents();
-                }
+                Application.DoEvents();
                 System.Threading.Thread.Sleep(20);
             }
             Assert.True(condition());
-            System.Threading.Thread.Sleep(100);
         }
 
         //让替身更新服务器（或无人监听的端口）作代理，检查更新，返回消息框的按钮数并按最后一个按钮关闭它。
@@ -116,6 +112,7 @@ namespace WindowsApplication1.Tests
 
         public void Dispose()
         {
+            Control.CheckForIllegalCrossThreadCalls = false;
             form?.Close();
             form?.Dispose();
             Directory.Delete(share, true);
@@ -135,20 +132,36 @@ namespace WindowsApplication1.Tests
         [Fact]
         public void SharingListsRootAndSubfolder()
         {
-            Directory.CreateDirectory(Path.Combine(share, "子目录"));
+            Directory.CreateDirectory(Path.Combine(share, "子目录+"));
             File.WriteAllBytes(Path.Combine(share, "数据.bin"), new byte[2048]);
-            File.WriteAllText(Path.Combine(share, "子目录", "b.txt"), "b");
+            File.WriteAllText(Path.Combine(share, "子目录+", "b.txt"), "b");
+            Directory.CreateDirectory(Path.Combine(share, "many"));
+            for (int i = 0; i < 2000; i++)
+            {
+                File.WriteAllText(Path.Combine(share, "many", i + ".txt"), "");
+            }
             Share();
             Assert.Equal("停止分享", form.Button1.Text);
             Assert.False(form.port.Enabled);
             string root = Client().DownloadString(Url("/"));
+            WaitFor(() => form.StatusLabel.Text == "客户端请求访问 /");
             Assert.StartsWith(Resources.html_hend_and_body, root);
-            Assert.Contains(Resources.文件夹首部 + "/子目录" + Resources.文件夹中部 + "子目录" + Resources.文件夹尾部, root);
+            Assert.Contains(Resources.文件夹首部 + "/子目录+" + Resources.文件夹中部 + "子目录+" + Resources.文件夹尾部, root);
             Assert.Contains("/数据.bin" + Resources.文件html后跟文件名称 + "数据.bin" + Resources.文件html后跟文件扩展名 + "bin" +
                 Resources.文件html后跟文件大小 + "2KB" + Resources.文件html尾部, root);
-            string sub = Client().DownloadString(Url("/" + Uri.EscapeDataString("子目录")));
-            Assert.Contains("/子目录/b.txt" + Resources.文件html后跟文件名称 + "b.txt", sub);
+            string sub = Client().DownloadString(Url("/" + Uri.EscapeDataString("子目录") + "+"));
+            Assert.Contains("/子目录+/b.txt" + Resources.文件html后跟文件名称 + "b.txt", sub);
             Assert.DoesNotContain("数据.bin", sub);
+
+            //浏览器在页面写出前断开，分享照常继续。
+            var gone = new TcpClient("127.0.0.1", freePort);
+            var request = Encoding.ASCII.GetBytes("GET /many HTTP/1.1\r\nHost: x\r\n\r\n");
+            gone.GetStream().Write(request, 0, request.Length);
+            System.Threading.Thread.Sleep(100);
+            gone.LingerState = new LingerOption(true, 0);
+            gone.Close();
+            System.Threading.Thread.Sleep(1000);
+            Assert.Contains("数据.bin", Client().DownloadString(Url("/")));
         }
 
         [Fact]
@@ -156,13 +169,16 @@ namespace WindowsApplication1.Tests
         {
             var bytes = new byte[30000];
             new Random(1).NextBytes(bytes);
-            Directory.CreateDirectory(Path.Combine(share, "sub"));
-            File.WriteAllBytes(Path.Combine(share, "sub", "a b.dat"), bytes);
+            Directory.CreateDirectory(Path.Combine(share, "c++"));
+            File.WriteAllBytes(Path.Combine(share, "c++", "a b.dat"), bytes);
             Share();
             var client = Client();
-            Assert.Equal(bytes, client.DownloadData(Url("/sub/a%20b.dat")));
+            using (File.OpenRead(Path.Combine(share, "c++", "a b.dat")))
+            {
+                Assert.Equal(bytes, client.DownloadData(Url("/c++/a%20b.dat")));
+            }
             Assert.Equal("attachment; filename=a+b.dat", client.ResponseHeaders["Content-Disposition"]);
-            Assert.Equal(Resources.dir, client.DownloadData(Url("/sub/dir.zssp")));
+            Assert.Equal(Resources.dir, client.DownloadData(Url("/c++/dir.zssp")));
             Assert.Equal(Resources.file, client.DownloadData(Url("/file.zssp")));
             Assert.Equal(Resources.sharefile, client.DownloadData(Url("/sharefile.zssp")));
         }
@@ -173,6 +189,18 @@ namespace WindowsApplication1.Tests
             Share();
             Assert.Equal(Resources.errordownload, Client().DownloadString(Url("/missing.txt")));
             Assert.Equal(Resources.errorhtml, Client().DownloadString(Url("/nosuchfolder")));
+
+            //共享文件夹之外的文件和文件夹都不给出。
+            File.WriteAllText(share + ".txt", "outside");
+            try
+            {
+                Assert.Equal(Resources.errordownload, Client().DownloadString(Url("/..%252f" + Path.GetFileName(share) + ".txt")));
+            }
+            finally
+            {
+                File.Delete(share + ".txt");
+            }
+            Assert.Equal(Resources.errorhtml, Client().DownloadString(Url("/..%2f..")));
         }
 
         [Fact]
@@ -192,7 +220,7 @@ namespace WindowsApplication1.Tests
                 form.port.Text = freePort.ToString();
                 form.Button1.PerformClick();
                 WaitFor(() => form.StatusLabel.Text.StartsWith("端口错误或被占用"));
-                WaitFor(() => form.Button1.Text == "开始分享", true);
+                WaitFor(() => form.Button1.Text == "开始分享");
                 Assert.True(form.port.Enabled);
             }
             finally
