@@ -925,7 +925,7 @@ namespace WindowsApplication1
                     !(Operators.CompareString(ExtensionIS(context.Request.RawUrl), "", false) == 0))
                 {
                     SetStatus("客户端请求下载 " + Uri.UnescapeDataString(context.Request.RawUrl));
-                    download(context, context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar));
+                    download(context, Uri.UnescapeDataString(context.Request.RawUrl).Replace('/', Path.DirectorySeparatorChar));
                     continue;
                 }
                 page = HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar));
@@ -997,6 +997,7 @@ namespace WindowsApplication1
             {
                 ProjectData.SetProjectError(ex);
                 Exception ex2 = ex;
+                ctx.Response.Headers.Remove("Content-Disposition");
                 loadindex(ctx, My.Resources.Resources.errordownload);
                 ProjectData.ClearProjectError();
                 return;
@@ -1181,7 +1182,7 @@ namespace WindowsApplication1
 
         private string hyperlink(string path)
         {
-            string result = Strings.Mid(path, checked(My.MySettingsProperty.Settings.Path.Length + 1));
+            string result = Strings.Mid(path, checked(My.MySettingsProperty.Settings.Path.Length + 1)).Replace("%", "%25").Replace("#", "%23").Replace("?", "%3F");
             return result;
         }
 

@@ -133,7 +133,7 @@ namespace WindowsApplication1.Tests
         public void SharingListsRootAndSubfolder()
         {
             Directory.CreateDirectory(Path.Combine(share, "子目录+"));
-            File.WriteAllBytes(Path.Combine(share, "数据.bin"), new byte[2048]);
+            File.WriteAllBytes(Path.Combine(share, "数据#1.bin"), new byte[2048]);
             File.WriteAllText(Path.Combine(share, "子目录+", "b.txt"), "b");
             Directory.CreateDirectory(Path.Combine(share, "many"));
             for (int i = 0; i < 2000; i++)
@@ -147,11 +147,11 @@ namespace WindowsApplication1.Tests
             WaitFor(() => form.StatusLabel.Text == "客户端请求访问 /");
             Assert.StartsWith(Resources.html_hend_and_body, root);
             Assert.Contains(Resources.文件夹首部 + "/子目录+" + Resources.文件夹中部 + "子目录+" + Resources.文件夹尾部, root);
-            Assert.Contains("/数据.bin" + Resources.文件html后跟文件名称 + "数据.bin" + Resources.文件html后跟文件扩展名 + "bin" +
+            Assert.Contains("/数据%231.bin" + Resources.文件html后跟文件名称 + "数据#1.bin" + Resources.文件html后跟文件扩展名 + "bin" +
                 Resources.文件html后跟文件大小 + "2KB" + Resources.文件html尾部, root);
             string sub = Client().DownloadString(Url("/" + Uri.EscapeDataString("子目录") + "+"));
             Assert.Contains("/子目录+/b.txt" + Resources.文件html后跟文件名称 + "b.txt", sub);
-            Assert.DoesNotContain("数据.bin", sub);
+            Assert.DoesNotContain("数据#1.bin", sub);
 
             //浏览器在页面写出前断开，分享照常继续。
             var gone = new TcpClient("127.0.0.1", freePort);
@@ -161,7 +161,7 @@ namespace WindowsApplication1.Tests
             gone.LingerState = new LingerOption(true, 0);
             gone.Close();
             System.Threading.Thread.Sleep(1000);
-            Assert.Contains("数据.bin", Client().DownloadString(Url("/")));
+            Assert.Contains("数据#1.bin", Client().DownloadString(Url("/")));
         }
 
         [Fact]
@@ -170,14 +170,14 @@ namespace WindowsApplication1.Tests
             var bytes = new byte[30000];
             new Random(1).NextBytes(bytes);
             Directory.CreateDirectory(Path.Combine(share, "c++"));
-            File.WriteAllBytes(Path.Combine(share, "c++", "a b.dat"), bytes);
+            File.WriteAllBytes(Path.Combine(share, "c++", "a b#1.dat"), bytes);
             Share();
             var client = Client();
-            using (File.OpenRead(Path.Combine(share, "c++", "a b.dat")))
+            using (File.OpenRead(Path.Combine(share, "c++", "a b#1.dat")))
             {
-                Assert.Equal(bytes, client.DownloadData(Url("/c++/a%20b.dat")));
+                Assert.Equal(bytes, client.DownloadData(Url("/c++/a%20b%231.dat")));
             }
-            Assert.Equal("attachment; filename=a+b.dat", client.ResponseHeaders["Content-Disposition"]);
+            Assert.Equal("attachment; filename=a+b%231.dat", client.ResponseHeaders["Content-Disposition"]);
             Assert.Equal(Resources.dir, client.DownloadData(Url("/c++/dir.zssp")));
             Assert.Equal(Resources.file, client.DownloadData(Url("/file.zssp")));
             Assert.Equal(Resources.sharefile, client.DownloadData(Url("/sharefile.zssp")));
@@ -187,7 +187,9 @@ namespace WindowsApplication1.Tests
         public void SharingAnswersErrorPages()
         {
             Share();
-            Assert.Equal(Resources.errordownload, Client().DownloadString(Url("/missing.txt")));
+            var client = Client();
+            Assert.Equal(Resources.errordownload, client.DownloadString(Url("/missing.txt")));
+            Assert.Null(client.ResponseHeaders["Content-Disposition"]);
             Assert.Equal(Resources.errorhtml, Client().DownloadString(Url("/nosuchfolder")));
 
             //共享文件夹之外的文件和文件夹都不给出。
