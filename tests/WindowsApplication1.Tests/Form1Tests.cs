@@ -160,7 +160,6 @@ namespace WindowsApplication1.Tests
             System.Threading.Thread.Sleep(100);
             gone.LingerState = new LingerOption(true, 0);
             gone.Close();
-            System.Threading.Thread.Sleep(1000);
             Assert.Contains("数据#1.bin", Client().DownloadString(Url("/")));
         }
 
