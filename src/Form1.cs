@@ -824,7 +824,6 @@ namespace WindowsApplication1
                     catch (Exception ex)
                     {
                         ProjectData.SetProjectError(ex);
-                        Exception ex2 = ex;
                         StatusLabel.Text = "端口错误或被占用，无法启动分享！";
                         ThreadProcSafe();
                         ProjectData.ClearProjectError();
@@ -848,7 +847,6 @@ namespace WindowsApplication1
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception ex2 = ex;
                     ProjectData.ClearProjectError();
                 }
             }
@@ -865,7 +863,6 @@ namespace WindowsApplication1
                 catch (Exception ex)
                 {
                     ProjectData.SetProjectError(ex);
-                    Exception ex2 = ex;
                     SetStatus("端口错误或被占用，无法启动分享！");
                     ThreadProcSafe();
                     Tr.Abort();
@@ -905,10 +902,9 @@ namespace WindowsApplication1
                         fileshtml = "";
                         continue;
                     }
-                    catch (Exception ex3)
+                    catch (Exception ex)
                     {
-                        ProjectData.SetProjectError(ex3);
-                        Exception ex4 = ex3;
+                        ProjectData.SetProjectError(ex);
                         loadindex(context, My.Resources.Resources.errorhtml);
                         dirhtml = "";
                         fileshtml = "";
@@ -996,7 +992,6 @@ namespace WindowsApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 ctx.Response.Headers.Remove("Content-Disposition");
                 loadindex(ctx, My.Resources.Resources.errordownload);
                 ProjectData.ClearProjectError();
@@ -1020,10 +1015,9 @@ namespace WindowsApplication1
                     responseStream.Write(buffer, 0, num);
                     continue;
                 }
-                catch (Exception ex3)
+                catch (Exception ex)
                 {
-                    ProjectData.SetProjectError(ex3);
-                    Exception ex4 = ex3;
+                    ProjectData.SetProjectError(ex);
                     binaryReader.Close();
                     ProjectData.ClearProjectError();
                     return;
@@ -1038,10 +1032,9 @@ namespace WindowsApplication1
                 {
                     responseStream.Write(buffer2, 0, count);
                 }
-                catch (Exception ex5)
+                catch (Exception ex)
                 {
-                    ProjectData.SetProjectError(ex5);
-                    Exception ex6 = ex5;
+                    ProjectData.SetProjectError(ex);
                     binaryReader.Close();
                     ProjectData.ClearProjectError();
                     return;
@@ -1054,10 +1047,9 @@ namespace WindowsApplication1
             {
                 responseStream.Close();
             }
-            catch (Exception ex7)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex7);
-                Exception ex8 = ex7;
+                ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -1091,7 +1083,6 @@ namespace WindowsApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 ProjectData.ClearProjectError();
             }
 
@@ -1101,10 +1092,9 @@ namespace WindowsApplication1
                 responseStream.Write(bt, 0, bt.Length);
                 responseStream.Close();
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex3);
-                Exception ex4 = ex3;
+                ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -1130,7 +1120,6 @@ namespace WindowsApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 ProjectData.ClearProjectError();
             }
 
@@ -1140,10 +1129,9 @@ namespace WindowsApplication1
                 responseStream.Write(bytes, 0, bytes.Length);
                 responseStream.Close();
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex3);
-                Exception ex4 = ex3;
+                ProjectData.SetProjectError(ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -1196,7 +1184,6 @@ namespace WindowsApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 ProjectData.ClearProjectError();
             }
         }
@@ -1228,7 +1215,6 @@ namespace WindowsApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 StatusLabel.Text = "权限不足，无法复制！";
                 ProjectData.ClearProjectError();
             }
@@ -1371,7 +1357,6 @@ namespace WindowsApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception ex2 = ex;
                 Interaction.MsgBox("无法连接服务器！", MsgBoxStyle.OkOnly, "检查更新");
                 SetStatus("更新检查失败！");
                 ProjectData.ClearProjectError();
