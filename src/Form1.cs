@@ -1000,9 +1000,9 @@ namespace WindowsApplication1
 
             var binaryReader = new BinaryReader(fileStream);
             var fileInfo = Microsoft.VisualBasic.FileIO.FileSystem.GetFileInfo(My.MySettingsProperty.Settings.Path + path);
-            var responls = ctx.Response;
-            responls.ContentLength64 = fileInfo.Length;
-            Stream responseStream = responls.OutputStream;
+            var response = ctx.Response;
+            response.ContentLength64 = fileInfo.Length;
+            Stream responseStream = response.OutputStream;
             int num = 10000000;
             int num2 = checked((int)(fileInfo.Length / num));
             int num3 = 1;
@@ -1075,10 +1075,10 @@ namespace WindowsApplication1
                 bt = My.Resources.Resources.sharefile;
             }
 
-            var responls = ctx.Response;
+            var response = ctx.Response;
             try
             {
-                responls.ContentLength64 = bt.Length;
+                response.ContentLength64 = bt.Length;
             }
             catch (Exception ex)
             {
@@ -1086,7 +1086,7 @@ namespace WindowsApplication1
                 ProjectData.ClearProjectError();
             }
 
-            Stream responseStream = responls.OutputStream;
+            Stream responseStream = response.OutputStream;
             try
             {
                 responseStream.Write(bt, 0, bt.Length);
@@ -1112,10 +1112,10 @@ namespace WindowsApplication1
             }
 
             var bytes = Encoding.UTF8.GetBytes(str);
-            var responls = ctx.Response;
+            var response = ctx.Response;
             try
             {
-                responls.ContentLength64 = bytes.Length;
+                response.ContentLength64 = bytes.Length;
             }
             catch (Exception ex)
             {
@@ -1123,7 +1123,7 @@ namespace WindowsApplication1
                 ProjectData.ClearProjectError();
             }
 
-            Stream responseStream = responls.OutputStream;
+            Stream responseStream = response.OutputStream;
             try
             {
                 responseStream.Write(bytes, 0, bytes.Length);
