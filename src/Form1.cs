@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -877,21 +876,17 @@ namespace WindowsApplication1
                     {
                         files = Directory.GetFiles(My.MySettingsProperty.Settings.Path + KeepInShare(subdirs));
                         Subdirectory = Directory.GetDirectories(My.MySettingsProperty.Settings.Path + subdirs);
-                        if (Subdirectory.Length != 0L)
+                        if (Subdirectory.Length != 0)
                         {
-                            int num = 0;
-                            int num2 = Subdirectory.Count() - 1;
-                            for (int i = num; i <= num2; i++)
+                            for (int i = 0; i < Subdirectory.Length; i++)
                             {
                                 dirhtml += htmlofdir(Subdirectory[i]);
                             }
                         }
 
-                        if (files.Length != 0L)
+                        if (files.Length != 0)
                         {
-                            int num3 = 0;
-                            int num4 = files.Count() - 1;
-                            for (int i = num3; i <= num4; i++)
+                            for (int i = 0; i < files.Length; i++)
                             {
                                 fileshtml += htmloffiles(files[i]);
                             }
@@ -1003,16 +998,14 @@ namespace WindowsApplication1
             var response = ctx.Response;
             response.ContentLength64 = fileInfo.Length;
             Stream responseStream = response.OutputStream;
-            int num = 10000000;
-            int num2 = checked((int)(fileInfo.Length / num));
-            int num3 = 1;
-            int num4 = num2;
-            for (int i = num3; i <= num4; i++)
+            int chunkSize = 10000000;
+            int chunks = checked((int)(fileInfo.Length / chunkSize));
+            for (int i = 1; i <= chunks; i++)
             {
-                byte[] buffer = binaryReader.ReadBytes(num);
+                byte[] buffer = binaryReader.ReadBytes(chunkSize);
                 try
                 {
-                    responseStream.Write(buffer, 0, num);
+                    responseStream.Write(buffer, 0, chunkSize);
                     continue;
                 }
                 catch (Exception ex)
@@ -1024,9 +1017,9 @@ namespace WindowsApplication1
                 }
             }
 
-            if (fileInfo.Length % num != 0L)
+            if (fileInfo.Length % chunkSize != 0L)
             {
-                int count = checked((int)(fileInfo.Length - (long)num2 * num));
+                int count = checked((int)(fileInfo.Length - (long)chunks * chunkSize));
                 byte[] buffer2 = binaryReader.ReadBytes(count);
                 try
                 {
@@ -1138,11 +1131,11 @@ namespace WindowsApplication1
 
         private string ExtensionIS(string rawurl)
         {
-            int num = Strings.InStrRev(rawurl, ".", -1, CompareMethod.Binary);
+            int dot = Strings.InStrRev(rawurl, ".", -1, CompareMethod.Binary);
             string result;
-            if (num != 0)
+            if (dot != 0)
             {
-                result = Strings.Mid(rawurl, checked(num + 1));
+                result = Strings.Mid(rawurl, checked(dot + 1));
             }
             else
             {
@@ -1152,13 +1145,13 @@ namespace WindowsApplication1
             return result;
         }
 
-        private string Files_Dirs_Name(string Path)
+        private string Files_Dirs_Name(string path)
         {
-            int num = Strings.InStrRev(Path, System.IO.Path.DirectorySeparatorChar.ToString(), -1, CompareMethod.Binary);
+            int separator = Strings.InStrRev(path, Path.DirectorySeparatorChar.ToString(), -1, CompareMethod.Binary);
             string result;
-            if (num != 0)
+            if (separator != 0)
             {
-                result = Strings.Mid(Path, checked(num + 1));
+                result = Strings.Mid(path, checked(separator + 1));
             }
             else
             {
@@ -1238,14 +1231,10 @@ namespace WindowsApplication1
 
         private void SetIPList()
         {
-            IPAddress[] hostByName = Dns.GetHostByName(Dns.GetHostName()).AddressList;
+            IPAddress[] addresses = Dns.GetHostByName(Dns.GetHostName()).AddressList;
             IPList.Items.Clear();
-            {
-                int num = 0;
-                int num2 = hostByName.Count() - 1;
-                for (int i = num; i <= num2; i++)
-                    IPList.Items.Add("http://" + hostByName[i] + ":" + port.Text);
-            }
+            for (int i = 0; i < addresses.Length; i++)
+                IPList.Items.Add("http://" + addresses[i] + ":" + port.Text);
         }
 
         private void TextBox1_TextChanged(object sender, EventArgs e)
