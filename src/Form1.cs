@@ -912,7 +912,7 @@ namespace WindowsApplication1
                     context.Response.Close();
                     continue;
                 }
-                if (!(Operators.CompareString(ExtensionIS(context.Request.RawUrl), "zssp", false) == 0) &
+                if (!(Operators.CompareString(ExtensionIS(context.Request.RawUrl), Extension, false) == 0) &
                     !(Operators.CompareString(ExtensionIS(context.Request.RawUrl), "", false) == 0))
                 {
                     SetStatus("客户端请求下载 " + Uri.UnescapeDataString(context.Request.RawUrl));
@@ -921,7 +921,7 @@ namespace WindowsApplication1
                 }
                 page = HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar));
                 page = Files_Dirs_Name(page);
-                if (Operators.CompareString(ExtensionIS(page), "zssp", false) == 0)
+                if (Operators.CompareString(ExtensionIS(page), Extension, false) == 0)
                 {
                     ImgLoad(context, page);
                 }
@@ -1050,16 +1050,15 @@ namespace WindowsApplication1
         private void ImgLoad(HttpListenerContext ctx, string filename)
         {
             byte[] bt;
-            string text = filename;
-            if (Operators.CompareString(text, "sharefile.zssp", false) == 0)
+            if (Operators.CompareString(filename, "sharefile.zssp", false) == 0)
             {
                 bt = My.Resources.Resources.sharefile;
             }
-            else if (Operators.CompareString(text, "dir.zssp", false) == 0)
+            else if (Operators.CompareString(filename, "dir.zssp", false) == 0)
             {
                 bt = My.Resources.Resources.dir;
             }
-            else if (Operators.CompareString(text, "file.zssp", false) == 0)
+            else if (Operators.CompareString(filename, "file.zssp", false) == 0)
             {
                 bt = My.Resources.Resources.file;
             }
@@ -1163,8 +1162,7 @@ namespace WindowsApplication1
 
         private string hyperlink(string path)
         {
-            string result = Strings.Mid(path, checked(My.MySettingsProperty.Settings.Path.Length + 1)).Replace("%", "%25").Replace("#", "%23").Replace("?", "%3F");
-            return result;
+            return Strings.Mid(path, checked(My.MySettingsProperty.Settings.Path.Length + 1)).Replace("%", "%25").Replace("#", "%23").Replace("?", "%3F");
         }
 
         private void Form1_FormClosing(object sender, FormClosingEventArgs e)
@@ -1284,20 +1282,18 @@ namespace WindowsApplication1
 
         private string htmlofdir(string path)
         {
-            string result =
+            return
                 My.Resources.Resources.文件夹首部 + hyperlink(path) + My.Resources.Resources.文件夹中部 + Files_Dirs_Name(path) +
                 My.Resources.Resources.文件夹尾部;
-            return result;
         }
 
         private string htmloffiles(string path)
         {
-            string result =
+            return
                 My.Resources.Resources.文件html后跟超链接 + hyperlink(path) + My.Resources.Resources.文件html后跟文件名称 + Files_Dirs_Name(path) +
                 My.Resources.Resources.文件html后跟文件扩展名 + ExtensionIS(path) + My.Resources.Resources.文件html后跟文件大小 +
                 Conversions.ToString(Math.Round(Microsoft.VisualBasic.FileIO.FileSystem.GetFileInfo(path).Length / 1024.0, 1)) + "KB" +
                 My.Resources.Resources.文件html尾部;
-            return result;
         }
 
         private bool ISsubdirs(string url)
