@@ -1093,17 +1093,17 @@ namespace WindowsApplication1
 
         private void loadindex(HttpListenerContext ctx, string errorhtml = "")
         {
-            string str = "";
+            string html = "";
             if (Operators.CompareString(errorhtml, "", false) == 0)
             {
-                str = My.Resources.Resources.html_hend_and_body + dirhtml + fileshtml + My.Resources.Resources.html结束;
+                html = My.Resources.Resources.html_hend_and_body + dirhtml + fileshtml + My.Resources.Resources.html结束;
             }
             else
             {
-                str = errorhtml;
+                html = errorhtml;
             }
 
-            var bytes = Encoding.UTF8.GetBytes(str);
+            var bytes = Encoding.UTF8.GetBytes(html);
             var response = ctx.Response;
             try
             {
@@ -1332,12 +1332,12 @@ namespace WindowsApplication1
         private void GetVersion()
         {
             var wc = new WebClient();
-            string str;
+            string latest;
             string url = "http://share.raldevik.example/Update.html";
 
             try
             {
-                str = wc.DownloadString(url);
+                latest = wc.DownloadString(url);
             }
             catch (Exception ex)
             {
@@ -1348,16 +1348,16 @@ namespace WindowsApplication1
                 return;
             }
 
-            if (str.Length == 3)
+            if (latest.Length == 3)
             {
-                if (Operators.CompareString(str, version, false) == 0)
+                if (Operators.CompareString(latest, version, false) == 0)
                 {
                     Interaction.MsgBox("已是最新版本！", MsgBoxStyle.OkOnly, "检查更新");
                     SetStatus("更新检查完成！");
                 }
                 else
                 {
-                    if (Interaction.MsgBox("最新版本是 v" + str + " ,点击 确认 可立即前往官网下载更新！", MsgBoxStyle.OkCancel, "检查更新") ==
+                    if (Interaction.MsgBox("最新版本是 v" + latest + " ,点击 确认 可立即前往官网下载更新！", MsgBoxStyle.OkCancel, "检查更新") ==
                         MsgBoxResult.Ok)
                     {
                         Process.Start("http://share.raldevik.example/");
