@@ -975,8 +975,6 @@ namespace WindowsApplication1
 
         private void download(HttpListenerContext ctx, string path)
         {
-            ctx.Response.AddHeader("Content-Disposition",
-                "attachment; filename=" + HttpUtility.UrlEncode(Files_Dirs_Name(path)));
             FileStream fileStream;
             try
             {
@@ -985,12 +983,13 @@ namespace WindowsApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                ctx.Response.Headers.Remove("Content-Disposition");
                 loadindex(ctx, My.Resources.Resources.errordownload);
                 ProjectData.ClearProjectError();
                 return;
             }
 
+            ctx.Response.AddHeader("Content-Disposition",
+                "attachment; filename=" + HttpUtility.UrlEncode(Files_Dirs_Name(path)));
             var binaryReader = new BinaryReader(fileStream);
             var fileInfo = Microsoft.VisualBasic.FileIO.FileSystem.GetFileInfo(My.MySettingsProperty.Settings.Path + path);
             var response = ctx.Response;
