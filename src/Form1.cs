@@ -866,10 +866,11 @@ namespace WindowsApplication1
                     ProjectData.ClearProjectError();
                 }
                 HttpListenerContext context = this.listener.GetContext();
+                string url = Uri.UnescapeDataString(context.Request.RawUrl);
                 subdirs = "";
-                if (Operators.CompareString(context.Request.RawUrl, "/", false) == 0 | ISsubdirs(Uri.UnescapeDataString(context.Request.RawUrl)))
+                if (Operators.CompareString(context.Request.RawUrl, "/", false) == 0 | ISsubdirs(url))
                 {
-                    SetStatus("客户端请求访问 " + Uri.UnescapeDataString(context.Request.RawUrl));
+                    SetStatus("客户端请求访问 " + url);
                     try
                     {
                         files = Directory.GetFiles(My.MySettingsProperty.Settings.Path + KeepInShare(subdirs));
@@ -913,8 +914,8 @@ namespace WindowsApplication1
                 if (!(Operators.CompareString(ExtensionIS(context.Request.RawUrl), Extension, false) == 0) &
                     !(Operators.CompareString(ExtensionIS(context.Request.RawUrl), "", false) == 0))
                 {
-                    SetStatus("客户端请求下载 " + Uri.UnescapeDataString(context.Request.RawUrl));
-                    download(context, Uri.UnescapeDataString(context.Request.RawUrl).Replace('/', Path.DirectorySeparatorChar));
+                    SetStatus("客户端请求下载 " + url);
+                    download(context, url.Replace('/', Path.DirectorySeparatorChar));
                     continue;
                 }
                 page = HttpUtility.UrlDecode(context.Request.Url.LocalPath.Replace('/', Path.DirectorySeparatorChar));
